@@ -46,8 +46,7 @@ namespace KemonoSpaceProgram
 		/// </summary>
 		private string[] ReadNames(string list)
 		{
-			string path = Path.Combine(Path.Combine(KSPUtil.ApplicationRootPath, "GameData"), "KemonoSpaceProgram/Names/" + list + ".txt");
-			return File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l != "").ToArray();
+			return File.ReadAllLines(Path.Combine(KSPUtil.ApplicationRootPath, "GameData/KemonoSpaceProgram/Names/" + list + ".txt")).Select(l => l.Trim()).Where(l => l != "").ToArray();
 		}
 
 		/// <summary>
