@@ -129,20 +129,23 @@ public class GameDatabase
 {
 	public static GameDatabase Instance = new GameDatabase();
 
+	private Dictionary<string, GameObject> models = new Dictionary<string, GameObject>();
+
 	/// <summary>
-	/// Null where GameData holds no model file for the url, else an object whose renderer's
-	/// mesh and material are named after the url; the model file itself is not read.
+	/// Null where GameData holds no model file for the url, else its prefab, made once: an object
+	/// whose renderer's mesh and material are named after the url; the model file itself is not read.
 	/// </summary>
 	public GameObject GetModelPrefab(string url)
 	{
-		if (!File.Exists(Path.Combine(KSPUtil.ApplicationRootPath, "GameData", url + ".mu")))
+		GameObject model;
+		if (!models.TryGetValue(url, out model) && File.Exists(Path.Combine(KSPUtil.ApplicationRootPath, "GameData", url + ".mu")))
 		{
-			return null;
+			model = new GameObject(url);
+			SkinnedMeshRenderer smr = model.AddComponent<SkinnedMeshRenderer>();
+			smr.sharedMesh = new Mesh { name = url };
+			smr.sharedMaterial = new Material { name = url };
+			models[url] = model;
 		}
-		GameObject model = new GameObject(url);
-		SkinnedMeshRenderer smr = model.AddComponent<SkinnedMeshRenderer>();
-		smr.sharedMesh = new Mesh { name = url };
-		smr.sharedMaterial = new Material { name = url };
 		return model;
 	}
 }
