@@ -15,6 +15,12 @@ namespace KemonoSpaceProgram
 
 		public ModelLoader modelLoader;
 
+		/// <summary>
+		/// One generator for every applicant: a new one per call is seeded from the clock, so
+		/// applicants added within the same tick would get the same species and surname.
+		/// </summary>
+		private System.Random random = new System.Random();
+
 		public void Start()
 		{
 			Debug.Log("Kemono mod started...");
@@ -112,7 +118,6 @@ namespace KemonoSpaceProgram
 			string firstName = ModelLoader.instance.RandomFirstName(crew.gender == ProtoCrewMember.Gender.Female, crew.name);
 		
 			// Generate pet species and name
-			System.Random random = new System.Random();
 			// Picks one of six species with equal odds: 0 cat, 1 rabbit, 2 otter, 3 goat, 4 wolf,
 			// 5 collie. These numbers match speciesNumber in Kemoner.
 			int proba = random.Next(0, 6);
