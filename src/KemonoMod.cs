@@ -49,13 +49,11 @@ namespace KemonoSpaceProgram
 		public void AddKemonoCheckIVA(Component k)
 		{
 			k.gameObject.AddComponent<KemonoCheckIVA>();
-			k.gameObject.GetComponent<KemonoCheckIVA>();
 		}
 
 		public void AddKemonoCheckEVA(Component k)
 		{
 			k.gameObject.AddComponent<KemonoCheckEVA>();
-			k.gameObject.GetComponent<KemonoCheckEVA>();
 		}
 
 		public void AddKerbals()
