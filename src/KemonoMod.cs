@@ -118,25 +118,25 @@ namespace KemonoSpaceProgram
 			// Generate pet species and name
 			// Picks one of six species with equal odds: 0 cat, 1 rabbit, 2 otter, 3 goat, 4 wolf,
 			// 5 collie. These numbers match speciesNumber in Kemoner.
-			int proba = random.Next(0, 6);
+			int speciesNumber = random.Next(0, 6);
 			string specieName = "";
-			if(proba == 0)
+			if(speciesNumber == 0)
 			{
 				specieName = ModelLoader.instance.catNames[random.Next(0, ModelLoader.instance.catNames.Length)];
 			}
-			if (proba == 1)
+			if (speciesNumber == 1)
 			{
 				specieName = ModelLoader.instance.rabbitNames[random.Next(0, ModelLoader.instance.rabbitNames.Length)];
 			}
-			if (proba == 2)
+			if (speciesNumber == 2)
 			{
 				specieName = ModelLoader.instance.otterNames[random.Next(0, ModelLoader.instance.otterNames.Length)];
 			}
-			if (proba == 3)
+			if (speciesNumber == 3)
 			{
 				specieName = ModelLoader.instance.goatNames[random.Next(0, ModelLoader.instance.goatNames.Length)];
 			}
-			if (proba == 4)
+			if (speciesNumber == 4)
 			{
 				specieName = ModelLoader.instance.wolfNames[random.Next(0, ModelLoader.instance.wolfNames.Length)];
 				// Wolves are braver: courage 0.5 becomes 0.95; anything over 1.0 is capped at 1.0
@@ -148,7 +148,7 @@ namespace KemonoSpaceProgram
 					crew.isBadass = true;
 				}
 			}
-			if (proba == 5)
+			if (speciesNumber == 5)
 			{
 				specieName = ModelLoader.instance.collieNames[random.Next(0, ModelLoader.instance.collieNames.Length)];
 				// Collies are less clumsy: stupidity 0.5 becomes 0.15.
