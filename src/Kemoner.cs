@@ -16,7 +16,7 @@ namespace KemonoSpaceProgram
 	}
 	public class Kemoner
 	{
-		private Component ko;
+		private Component kerbalObject;
 
 		private ProtoCrewMember kerbal;
 
@@ -31,9 +31,9 @@ namespace KemonoSpaceProgram
 		/// </summary>
 		private Transform bone = null;
 
-		public Kemoner(Component ko, ProtoCrewMember kerbal)
+		public Kemoner(Component kerbalObject, ProtoCrewMember kerbal)
 		{
-			this.ko = ko;
+			this.kerbalObject = kerbalObject;
 			this.kerbal = kerbal;
 		}
 
@@ -51,7 +51,7 @@ namespace KemonoSpaceProgram
 				smr.material = part.material;
 				// One bone only: the whole part is skinned rigidly to the upper jaw.
 				smr.bones = new Transform[]{ bone};
-				go.transform.parent = this.ko.transform;
+				go.transform.parent = this.kerbalObject.transform;
 				go.layer = layer;
 
 				return go;
@@ -163,7 +163,7 @@ namespace KemonoSpaceProgram
 			animal.horns = ModelLoader.instance.GetPart(animal.name, ModelLoader.instance.speciesNames[speciesNumber], kerbal.gender == ProtoCrewMember.Gender.Female, "horns");
 
 			// Looks through inactive children as well; if the bone is not found, bone stays null.
-			Transform[] transforms = this.ko.GetComponentsInChildren<Transform>(true);
+			Transform[] transforms = this.kerbalObject.GetComponentsInChildren<Transform>(true);
 			foreach (Transform t in transforms)
 			{
 				if (t.name == "bn_upperJaw01")
@@ -178,7 +178,7 @@ namespace KemonoSpaceProgram
 			Mesh emptymesh = new Mesh();
 
 			// Now killing the head mesh
-			SkinnedMeshRenderer[] smrs = this.ko.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+			SkinnedMeshRenderer[] smrs = this.kerbalObject.GetComponentsInChildren<SkinnedMeshRenderer>(true);
 			foreach (SkinnedMeshRenderer smr in smrs)
 			{
 				switch (smr.name)
